@@ -3,13 +3,8 @@ using Xamarin.QREventos.SQL;
 
 namespace ElvoLor.Data
 {
-    public class Database : DatabaseManager
+    public partial class Database : DatabaseManager
     {
-        public Database() : base()
-        {
-
-        }
-
         public override string GetDatabaseName()
         {
             return "fitness.db";

@@ -5,13 +5,13 @@ using Xamarin.Forms;
 
 namespace ElvoLor.Data
 {
-    public class Database
+    public partial class Database
     {
         public readonly SQLiteConnection db;
 
         public Database()
         {
-            db = DependencyService.Get<ISQLite>().GetConnection();
+            db = GetConnection();
             db.CreateTable<UsuarioRegistrado>();
         }
 
@@ -30,9 +30,9 @@ namespace ElvoLor.Data
         }
 
         /// <summary>
-        /// Only UsuarioRegistrado items are stored; any other type is ignored without error.
+        /// UsuarioRegistrado keeps one row; any other entity is saved under its id by DatabaseManager.
         /// </summary>
-        public void Save(object item)
+        public override void Save(object item)
         {
             if (item.GetType() == typeof(UsuarioRegistrado))
             {
@@ -41,11 +41,12 @@ namespace ElvoLor.Data
                 // Existing rows are deleted first so the table holds at most one signed-in member,
                 // which getPerfilUsuario returns.
                 if (result != null)
-                    db.Execute("DELETE FROM UsuarioRegistrado");
+                    db.Execute("DELETE FROM usuarios_registrados");
                 
                 db.Insert(item);
             }
-           
+            else
+                base.Save(item);
         }
     }
 }
