@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElvoLor.Model;
 using ElvoLor.Services;
-using Xamarin.QREventos.Components;
 using Xamarin.QREventos.Services;
 
 using ElvoLor.Data;

@@ -3,15 +3,13 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ElvoLor.Data;
-using Xamarin.GarteNor.Messages;
-using Xamarin.GarteNor.Services;
+using Xamarin.QREventos.Services;
 using ElvoLor.Model;
 using Acr.UserDialogs;
 using ElvoLor.Services;
 
 namespace ElvoLor
 {
-    [XamlFilePath("LoginPage.xaml")]
     public partial class LoginPage : ContentPage
     {
         private Database db;

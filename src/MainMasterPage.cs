@@ -7,7 +7,6 @@ using ElvoLor.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.QREventos.Services;
-using Xamarin.QREventos.Views.Carrito;
 
 namespace ElvoLor
 {
