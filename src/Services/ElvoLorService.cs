@@ -10,7 +10,7 @@ namespace ElvoLor.Services
     {
         protected override string GetServiceRoot()
         {
-            return "https://apps.example/elvolor";
+            return Environment.GetEnvironmentVariable("ELVOLOR_SERVICE_ROOT") ?? "https://apps.example/elvolor";
         }
 
         protected override string GetDateTimeFormat()
