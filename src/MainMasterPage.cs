@@ -35,13 +35,13 @@ namespace ElvoLor
             EnviarToken();
         }
 
-        private void EnviarToken()
+        private async void EnviarToken()
         {
             try
             {
                 var user = db.FindUsuario();
                 var token = TokenHelper.Read();
-                ServiceFactory<ElvoLorService>
+                await ServiceFactory<ElvoLorService>
                             .DefaultInstance.SendDeviceToken(user, token);
             }
             catch (Exception ex) 
