@@ -10,14 +10,14 @@ namespace ElvoLor.Tests
     static class Home
     {
         /// <summary>
-        /// Points the app's personal folder (database, uuid.txt) at a new empty folder.
+        /// Points the app's personal folder (database, uuid.txt) at a new empty folder, and returns it.
         /// </summary>
         public static string UseNew()
         {
             var folder = Path.Combine(Path.GetTempPath(), "elvolor-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("HOME", folder);
-            return folder;
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
         }
     }
 }
