@@ -61,15 +61,6 @@ namespace ElvoLor.Phone
 
             public void BeginInvokeOnMainThread(Action action) => mainThread(action);
 
-            public void StartTimer(TimeSpan interval, Func<bool> callback)
-            {
-                Task.Delay(interval).ContinueWith(_ => mainThread(() =>
-                {
-                    if (callback())
-                        StartTimer(interval, callback);
-                }));
-            }
-
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
             // Sizes matter only to a renderer, and this phone draws text.
@@ -78,6 +69,8 @@ namespace ElvoLor.Phone
             public Color GetNamedColor(string name) => Color.Default;
 
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
+
+            public void StartTimer(TimeSpan interval, Func<bool> callback) => throw new NotSupportedException();
 
             public Ticker CreateTicker() => throw new NotSupportedException("no animations on a text screen");
 
