@@ -55,6 +55,7 @@ public static class ClubServer
         Member? Find(int id) => members.Find(m => m.id == id);
         Member Posted(HttpRequest request) =>
             JsonSerializer.Deserialize<Member>(request.Form["usuario"].ToString(), Json)!;
+        IResult Unknown(int id) => Results.Text("Usuário " + id + " não encontrado", statusCode: 404);
         void Log(string call) => Console.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + call);
 
         app.MapPost("/services/registrar", (HttpRequest request) =>
@@ -87,7 +88,7 @@ public static class ClubServer
             {
                 var member = Find(user.id);
                 if (member == null)
-                    return Results.Text("Usuário " + user.id + " não encontrado", statusCode: 404);
+                    return Unknown(user.id);
                 member.nombre = user.nombre;
                 member.apellido = user.apellido;
                 member.password = user.password;
@@ -107,7 +108,7 @@ public static class ClubServer
             Log("services/findPuntosBy idUsuario=" + idUsuario);
             var member = Find(idUsuario);
             return member == null
-                ? Results.Text("Usuário " + idUsuario + " não encontrado", statusCode: 404)
+                ? Unknown(idUsuario)
                 : Results.Json(member.puntos, Json);
         });
 
@@ -128,7 +129,7 @@ public static class ClubServer
             Log("services/sendToken idUsuario=" + idUsuario + " token=" + token);
             var member = Find(idUsuario);
             if (member == null)
-                return Results.Text("Usuário " + idUsuario + " não encontrado", statusCode: 404);
+                return Unknown(idUsuario);
             member.token = token;
             return Results.Json("OK", Json);
         });
