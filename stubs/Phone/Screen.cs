@@ -64,11 +64,12 @@ namespace ElvoLor.Phone
             return null;
         }
 
+        FlyoutPage Flyout => shown.OfType<FlyoutPage>().LastOrDefault();
+
         public void OpenMenu()
         {
-            var flyout = shown.OfType<FlyoutPage>().LastOrDefault();
-            if (flyout != null)
-                flyout.IsPresented = true;
+            if (Flyout != null)
+                Flyout.IsPresented = true;
         }
 
         /// <summary>
@@ -77,10 +78,9 @@ namespace ElvoLor.Phone
         /// </summary>
         public bool Back()
         {
-            var flyout = shown.OfType<FlyoutPage>().LastOrDefault();
-            if (flyout != null && flyout.IsPresented)
+            if (Flyout != null && Flyout.IsPresented)
             {
-                flyout.IsPresented = false;
+                Flyout.IsPresented = false;
                 return true;
             }
             return Application.Current.MainPage.SendBackButtonPressed();
