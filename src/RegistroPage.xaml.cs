@@ -72,7 +72,7 @@ namespace ElvoLor
                 return;
             }
             Match m;
-            m = Regex.Match(txtMail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            m = Regex.Match(txtMail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             if (!m.Success)
             {
                 await DisplayAlert("Atenção!!!", "O email é inválido", "Aceitar");

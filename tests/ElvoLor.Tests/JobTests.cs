@@ -67,13 +67,13 @@ namespace ElvoLor.Tests
             var page = SignUpPage(phone);
             phone.Type(page, "txtNombre", "João");
             phone.Type(page, "txtApellido", "Souza");
-            phone.Type(page, "txtMail", "Joao@Clube.com.br");
+            phone.Type(page, "txtMail", "Joao@Clube.info");
             phone.Type(page, "txtClave", "abc");
             phone.Tap(page.FindByName<CheckBox>("chkTerminos"));
             phone.Tap(page.FindByName<Button>("btnAceptar"));
 
             phone.Until<CredencialPage>(card => Text(card, "txtMiembro") == "MEMBRO: 2");
-            Assert.Contains(phone.Club.usuarios, member => member.id == 2 && member.mail == "joao@clube.com.br");
+            Assert.Contains(phone.Club.usuarios, member => member.id == 2 && member.mail == "joao@clube.info");
             Assert.Equal("João", new Database().FindUsuario().nombre);
         }
 
