@@ -41,7 +41,7 @@ namespace ElvoLor.Services
 
         public async Task<UsuarioRegistrado> Login(string username, string password)
         {
-            return await FindElementBy<UsuarioRegistrado>("services/login", "username=" + username + "&password=" + password);
+            return await FindElementBy<UsuarioRegistrado>("services/login", "username=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(password));
         }
 
         #endregion

@@ -104,7 +104,8 @@ namespace ElvoLor.Tests
         public void LogInStoresTheMemberAndOpensTheMainPage()
         {
             using var phone = new AppOnPhone();
-            LoginPage(phone, "1234");
+            phone.Club.usuarios.Single().password = "1+2&3";
+            LoginPage(phone, "1+2&3");
 
             phone.Until<CredencialPage>(card => Text(card, "txtNombre") == "Maria Silva");
             Assert.Equal(1, new Database().FindUsuario().id);
