@@ -15,7 +15,7 @@ namespace ElvoLor.Services
 
         protected override string GetDateTimeFormat()
         {
-            return "yyyy-MM-dd HH:mm:ss.SSSZ";
+            return "yyyy-MM-dd HH:mm:ss.fffzzz";
         }
 
         protected override int GetTimeoutSeconds()
