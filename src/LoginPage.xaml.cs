@@ -62,6 +62,7 @@ namespace ElvoLor
             }
             catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
                 // The exception message is appended in brackets to help tell network failures
                 // apart.
                 await DisplayAlert("Atenção!!!", "Erro, verifique se você tem internet e tente novamente[" + ex.Message + "]", "Aceitar");

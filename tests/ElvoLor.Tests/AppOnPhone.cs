@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using ElvoLor.Data;
 using ElvoLor.Model;
 using ElvoLor.Phone;
@@ -112,11 +113,14 @@ namespace ElvoLor.Tests
         }
 
         /// <summary>
-        /// Waits for an alert, closes it as the user does, and returns its text.
+        /// Waits for an alert, closes it as the user does, and returns its text; throws where the
+        /// loading notice covers it.
         /// </summary>
         public string Alert()
         {
             var alert = Until(() => screen.Alert);
+            if (On(() => UserDialogs.Instance.Loading) != null)
+                throw new InvalidOperationException("the loading notice covers the alert " + alert.Message);
             On(() => screen.Dismiss());
             return alert.Message;
         }
