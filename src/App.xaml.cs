@@ -15,13 +15,13 @@ namespace ElvoLor
             UsuarioRegistrado usuario = database.FindUsuario();
 
             // Welcome screen is the default, replaced only when a stored member is found.
-            Page mst = new InicioPage();
+            Page startPage = new InicioPage();
             if(usuario != null)
             {
-                mst = new MainMasterPage();
+                startPage = new MainMasterPage();
             }
 
-            MainPage = new NavigationPage(mst)
+            MainPage = new NavigationPage(startPage)
             {
                 BarTextColor = Color.White,
                 BarBackgroundColor = Color.FromHex("#f70000")

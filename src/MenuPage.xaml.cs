@@ -50,15 +50,13 @@ namespace ElvoLor
 
         public void OnSalirTapped(object sender, EventArgs e) 
         {
-            var _database = new Database();
+            var database = new Database();
             // Deletes every stored UsuarioRegistrado before the start screen is created, so no
             // user record survives logout.
-            _database.RemoveAll<UsuarioRegistrado>();
-
-            Page p = new InicioPage();
+            database.RemoveAll<UsuarioRegistrado>();
 
             // Replacing MainPage drops this menu's master page and its whole navigation stack.
-            Application.Current.MainPage = new NavigationPage(p) {
+            Application.Current.MainPage = new NavigationPage(new InicioPage()) {
                 BarTextColor = Color.White,
                 BarBackgroundColor = Color.FromHex("#f70000")
             };

@@ -17,13 +17,13 @@ namespace ElvoLor.Data
 
         public UsuarioRegistrado getPerfilUsuario()
         {
-            return db.Table<UsuarioRegistrado>().FirstOrDefault(); ;
+            return db.Table<UsuarioRegistrado>().FirstOrDefault();
         }
 
         /// <summary>
         /// Dropping and recreating leaves an empty table with the current schema.
         /// </summary>
-        public void DeteteTable()
+        public void DeleteTable()
         {
             db.DropTable<UsuarioRegistrado>();
             db.CreateTable<UsuarioRegistrado>();             
