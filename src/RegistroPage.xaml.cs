@@ -71,8 +71,7 @@ namespace ElvoLor
                 await DisplayAlert("Atenção!!!", "Você deve inserir o e - mail", "Aceitar");
                 return;
             }
-            Match m;
-            m = Regex.Match(txtMail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
+            Match m = Regex.Match(txtMail.Text, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             if (!m.Success)
             {
                 await DisplayAlert("Atenção!!!", "O email é inválido", "Aceitar");

@@ -7,7 +7,7 @@ namespace ElvoLor.Helpers
     {
         public static void Save(string token)
         {
-            var fileName = Path.Combine((System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments)), "uuid.txt");
+            var fileName = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "uuid.txt");
             StreamWriter file = new StreamWriter(fileName);
             file.Write(token);
             file.Close();
@@ -15,7 +15,7 @@ namespace ElvoLor.Helpers
 
         public static string Read()
         {
-            var fileName = Path.Combine((System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments)), "uuid.txt");
+            var fileName = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "uuid.txt");
             StreamReader file = new StreamReader(fileName);
             string token = file.ReadToEnd();
             file.Close();
